@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DarkTonic.MasterAudio;
 using UnityEngine.SceneManagement;
-using UnityStandardAssets.CinematicEffects;
 using UnityStandardAssets.ImageEffects;
 
 

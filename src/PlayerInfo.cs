@@ -1,0 +1,42 @@
+/// <summary>
+/// One of the players of the game on this device.
+/// </summary>
+public class PlayerInfo
+{
+    /// <summary>
+    /// Slots of ChampionshipScores: one per hole of the longest course, secret holes included, so a
+    /// score sits at its hole's index in the course.
+    /// </summary>
+    public const int MaxHolesPerCourse = 18;
+
+    public int Index;
+    public string ActualPlayerName;
+    public int TotalScore;
+    public float TotalCourseTime;
+    public int[] ChampionshipScores;
+    public int NumHolesPlayed;
+
+    /// <summary>
+    /// The name the player gave, else "Player n".
+    /// </summary>
+    public string PlayerName
+    {
+        get
+        {
+            if (!string.IsNullOrEmpty(ActualPlayerName))
+                return ActualPlayerName;
+            return string.Format(Localization.Get("LOC_Player"), Index + 1);
+        }
+    }
+
+    /// <summary>
+    /// Clears the round; the name stays.
+    /// </summary>
+    public void Reset()
+    {
+        TotalScore = 0;
+        TotalCourseTime = 0;
+        ChampionshipScores = new int[MaxHolesPerCourse];
+        NumHolesPlayed = 0;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class QualitySettingData : ScriptableObject
+{
+    public enum Setting { Low, Medium, High }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TerrainTile : ScriptableObject
+{
+    public enum ETileType { Ground, Sand, LongGrass }
+}

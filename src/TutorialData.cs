@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TutorialData : ScriptableObject
+{
+    public enum TutorialType { Aim, Risky, Cancel }
+
+    public TutorialType Type;
+}
