@@ -297,6 +297,10 @@ public class GameScene : MonoBehaviour
         // Setup the sound channels
         if (audioEntries != null)
         {
+            // A kept channel is emptied first, so it holds only the new asset's entries.
+            foreach (var entry in _channels)
+                entry.Value.Data.Clear();
+
             for (int i = 0; i < audioEntries.Entries.Length; i++)
             {
                 AudioChannel channel;
@@ -316,8 +320,6 @@ public class GameScene : MonoBehaviour
                         channel.Timer = new GameRealTimer(0.01f);
                     }
                 }
-                // A kept channel still holds its old entries, so the same entries get added to it
-                // again.
                 channel.Data.Add(audioEntries.Entries[i]);
             }
 
@@ -357,10 +359,9 @@ public class GameScene : MonoBehaviour
 
                 if (channel.CanPlay && channel.Timer.Expired)
                 {
-                    // Draws a value from 1 to TotalWeighting. Because the test below is a strict
-                    // less-than, the last matching band is never chosen and falls back to index 0.
-                    // With weights 2 and 3 (total 5), draws 1 picks entry 0 and 2..5 pick entry 0
-                    // through the fallback.
+                    // Draws a value from 1 to TotalWeighting and picks the entry whose band of the
+                    // running total holds it. With weights 2 and 3 (total 5), draws 1..2 pick entry 0
+                    // and 3..5 pick entry 1; an entry of weight 0 holds no band.
                     int weighting = UnityEngine.Random.Range(0, channel.TotalWeighting) + 1;
                     int tempWeighting = 0;
                     int index = 0;
@@ -369,7 +370,7 @@ public class GameScene : MonoBehaviour
                     for (int i = 0; i < channel.Data.Count; i++)
                     {
                         tempWeighting += channel.Data[i].Weighting;
-                        if (weighting < tempWeighting)
+                        if (weighting <= tempWeighting)
                         {
                             index = i;
                             break;

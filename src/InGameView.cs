@@ -884,6 +884,7 @@ public class InGameView : View {
 					if (GameScene.Players[i].TotalScore < lowest) {
 						lowest = GameScene.Players[i].TotalScore;
 						tied = GameScene.Players[i];
+						isTie = false;
 					} else if (GameScene.Players[i].TotalScore == lowest) {
 						isTie = true;
 					}
