@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The one started game that every test shares, on PlayerPrefs of its own, and the host's moves on it.
+/// </summary>
+public static class Game
+{
+    static Game()
+    {
+        PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), "golf-tests-" + Guid.NewGuid().ToString("N") + ".json");
+        Scenes.Data = Scenes.CreateGameData();
+        SceneManager.sceneLoaded += Scenes.OnSceneLoaded;
+    }
+
+    public static CourseData Course { get { return Scenes.Data.Courses[0]; } }
+    public static GolfBall Ball { get { return UnityEngine.Object.FindObjectOfType<GolfBall>(); } }
+    public static GolfHole Cup { get { return UnityEngine.Object.FindObjectsOfType<GolfHole>().First(cup => cup.name == "Cup"); } }
+
+    /// <summary>
+    /// Loads a scene of the course on a clean game: free play, one player, no progress.
+    /// </summary>
+    public static InGameView Load(string scene)
+    {
+        GameScene.InPassAndPlay = GameScene.InOnlineGame = GameScene.WatchingReplay = false;
+        GameScene.NumPlayers = 2;
+        GameScene.CurrentPlayerIdx = 0;
+        if (GameScene.Instance != null)
+            GameScene.Instance.InChampionshipMode = GameScene.Instance.InTimedMode = false;
+        foreach (PlayerInfo player in GameScene.Players)
+            player.Reset();
+        Scenes.Data.ResetData();
+        SceneManager.LoadScene(scene);
+        Host.Frame();
+        return UnityEngine.Object.FindObjectOfType<InGameView>();
+    }
+
+    /// <summary>
+    /// Strikes the ball the given number of times, then drops it in the cup and lets the win screen play out.
+    /// </summary>
+    public static void PlayHole(int strokes, GolfHole cup = null)
+    {
+        for (int i = 0; i < strokes; i++)
+            Ball.Launch(0.5F, false, false, false);
+        Scenes.Sink(Ball, cup ?? Cup);
+        Host.Run(6);
+    }
+
+    public static int StarsShown(InGameView view)
+    {
+        return view.Stars.Count(star => star.sprite == view.CompleteStarSource);
+    }
+}
