@@ -17,6 +17,7 @@ public static class Game
         PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), "golf-tests-" + Guid.NewGuid().ToString("N") + ".json");
         Scenes.Data = Scenes.CreateGameData();
         SceneManager.sceneLoaded += Scenes.OnSceneLoaded;
+        SceneManager.LoadScene(Course.Holes[0].Scene);
     }
 
     public static CourseData Course { get { return Scenes.Data.Courses[0]; } }
@@ -24,11 +25,11 @@ public static class Game
     public static GolfHole Cup { get { return UnityEngine.Object.FindObjectsOfType<GolfHole>().First(cup => cup.name == "Cup"); } }
 
     /// <summary>
-    /// Loads a scene of the course on a clean game: free play, one player, no progress.
+    /// Loads a scene on a clean game (free play, one player, no progress); before runs just before the load.
     /// </summary>
-    public static InGameView Load(string scene)
+    public static InGameView Load(string scene, Action before = null)
     {
-        GameScene.InPassAndPlay = GameScene.InOnlineGame = GameScene.WatchingReplay = false;
+        GameScene.InPassAndPlay = GameScene.InOnlineGame = GameScene.WatchingReplay = InputHelper.IsUsingGamepad = false;
         GameScene.NumPlayers = 2;
         GameScene.CurrentPlayerIdx = 0;
         if (GameScene.Instance != null)
@@ -36,6 +37,8 @@ public static class Game
         foreach (PlayerInfo player in GameScene.Players)
             player.Reset();
         Scenes.Data.ResetData();
+        if (before != null)
+            before();
         SceneManager.LoadScene(scene);
         Host.Frame();
         return UnityEngine.Object.FindObjectOfType<InGameView>();
@@ -50,6 +53,15 @@ public static class Game
             Ball.Launch(0.5F, false, false, false);
         Scenes.Sink(Ball, cup ?? Cup);
         Host.Run(6);
+    }
+
+    /// <summary>
+    /// Lets a scene load through GameUI's fade finish.
+    /// </summary>
+    public static InGameView AfterFade()
+    {
+        Host.Run(1);
+        return UnityEngine.Object.FindObjectOfType<InGameView>();
     }
 
     public static int StarsShown(InGameView view)
