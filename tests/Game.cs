@@ -15,6 +15,7 @@ public static class Game
     static Game()
     {
         PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), "golf-tests-" + Guid.NewGuid().ToString("N") + ".json");
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(PlayerPrefs.Path);
         Scenes.Data = Scenes.CreateGameData();
         SceneManager.sceneLoaded += Scenes.OnSceneLoaded;
         SceneManager.LoadScene(Course.Holes[0].Scene);

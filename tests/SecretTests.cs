@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -18,6 +18,8 @@ public class StartTests
         Assert.NotNull(Object.FindObjectOfType<MasterAudio>());
         Assert.True(Social.localUser.authenticated);
         Assert.NotNull(MatchService.TurnReceived);
+        Host.Frame();
+        Assert.Equal(Time.time, Shader.GetGlobalFloat("_GAME_TIME"));
 
         Game.Load(Game.Course.Holes[1].Scene);
 
