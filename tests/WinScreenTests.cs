@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class WinScreenTests
@@ -37,5 +38,21 @@ public class WinScreenTests
         {
             Game.Course.StarsRequired = 0;
         }
+    }
+
+    [Fact]
+    public void WinScreenSwapsItsHeaderWhenTheScreenTurns()
+    {
+        InGameView view = Game.Load(Game.Course.Holes[0].Scene);
+        Game.PlayHole(3);
+        Assert.True(view.WinUIHeaderText.gameObject.activeSelf);
+
+        Screen.SetResolution(1080, 1920, true);
+        Host.Frame();
+        Screen.SetResolution(1920, 1080, true);
+
+        Assert.True(view.WinUIHeaderTextPortrait.gameObject.activeSelf);
+        Assert.False(view.WinUIHeaderText.gameObject.activeSelf);
+        Assert.Equal("Hole 1", view.WinUIHeaderTextPortrait.text);
     }
 }
