@@ -22,7 +22,7 @@ public class MatchData
     public PlayerTurns[] PlayerData;
 
     /// <summary>
-    /// Decodes the scores and copies them into the game's players.
+    /// Decodes the scores and copies them, with each player's total, into the game's players.
     /// </summary>
     public MatchData(Match match)
     {
@@ -42,6 +42,7 @@ public class MatchData
                 PlayerData[i].Turns[hole] = new Turn { Score = score };
                 GameScene.Players[i].ChampionshipScores[hole] = score;
             }
+            GameScene.Players[i].TotalScore = PlayerData[i].Turns.Sum(turn => turn.Score);
         }
     }
 

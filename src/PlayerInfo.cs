@@ -10,23 +10,30 @@ public class PlayerInfo
     public const int MaxHolesPerCourse = 18;
 
     public int Index;
-    public string ActualPlayerName;
     public int TotalScore;
     public float TotalCourseTime;
     public int[] ChampionshipScores;
     public int NumHolesPlayed;
 
+    private string _name;
+
     /// <summary>
     /// The name the player gave, else "Player n".
     /// </summary>
-    public string PlayerName
+    public string ActualPlayerName
     {
         get
         {
-            if (!string.IsNullOrEmpty(ActualPlayerName))
-                return ActualPlayerName;
+            if (!string.IsNullOrEmpty(_name))
+                return _name;
             return string.Format(Localization.Get("LOC_Player"), Index + 1);
         }
+        set { _name = value; }
+    }
+
+    public string PlayerName
+    {
+        get { return ActualPlayerName; }
     }
 
     /// <summary>

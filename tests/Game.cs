@@ -26,7 +26,7 @@ public static class Game
     public static GolfHole Cup { get { return UnityEngine.Object.FindObjectsOfType<GolfHole>().First(cup => cup.name == "Cup"); } }
 
     /// <summary>
-    /// Loads a scene on a clean game (free play, one player, no progress); before runs just before the load.
+    /// Loads a scene on a clean game (free play, one player, no names, no progress); before runs just before the load.
     /// </summary>
     public static InGameView Load(string scene, Action before = null)
     {
@@ -36,7 +36,10 @@ public static class Game
         if (GameScene.Instance != null)
             GameScene.Instance.InChampionshipMode = GameScene.Instance.InTimedMode = false;
         foreach (PlayerInfo player in GameScene.Players)
+        {
             player.Reset();
+            player.ActualPlayerName = null;
+        }
         Scenes.Data.ResetData();
         if (before != null)
             before();

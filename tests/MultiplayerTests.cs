@@ -81,16 +81,16 @@ public class MultiplayerTests
     }
 
     [Fact]
-    public void SkippedReplayOfTheOpponentsTurnHandsTheHoleBack()
+    public void ResumedMatchReplaysTheOpponentsHoleHandsItBackAndNamesTheWinnerOfTheWholeMatch()
     {
         Match match = MatchService.CreateMatch("rival");
-        match.EndTurn(Encoding.UTF8.GetBytes("0\n3"), match.LocalParticipant);
-        MatchData data = Multiplayer.CurrentMatch;
-        InGameView view = Game.Load(Game.Course.Holes[0].Scene, () =>
+        InGameView view = Game.Load(Game.Course.Holes[2].Scene, () =>
         {
+            match.EndTurn(Encoding.UTF8.GetBytes("5,6\n3,3,3"), match.LocalParticipant);
             GameScene.InOnlineGame = GameScene.WatchingReplay = true;
-            GameScene.CurrentPlayerIdx = data.OpponentPlayerIdx;
+            GameScene.CurrentPlayerIdx = Multiplayer.CurrentMatch.OpponentPlayerIdx;
         });
+        MatchData data = Multiplayer.CurrentMatch;
         PlayerCamera camera = Object.FindObjectOfType<PlayerCamera>();
         Assert.True(camera.ReplayActive);
 
@@ -98,12 +98,16 @@ public class MultiplayerTests
         Host.Frame();
         Assert.False(camera.ReplayActive);
         Game.PlayHole(3);
-        Assert.Equal(3, GameScene.Players[data.OpponentPlayerIdx].TotalScore);
+        Assert.Equal(9, GameScene.Players[data.OpponentPlayerIdx].TotalScore);
 
         view.OnNextHole();
         Assert.False(GameScene.WatchingReplay);
         Assert.Equal(data.LocalPlayerIdx, GameScene.CurrentPlayerIdx);
         Assert.Equal("0", view.ScoreText.text);
+        Game.PlayHole(2);
+
+        Assert.Equal(13, GameScene.Players[data.LocalPlayerIdx].TotalScore);
+        Assert.Equal("Player 2 wins!", view.WinPlayerTurnText.text);
         match.Remove();
     }
 }
