@@ -69,6 +69,8 @@ public static class Scenes
 
     private static void WireView(InGameView view)
     {
+        foreach (GameObject shownLater in new[] { view.SecretFoundUI, view.CheatUnlockedUI, view.ChampionshipUnlockedGroup, view.ChampionshipButtonsGroup, view.MultiplayerButtonsGroup, view.NewBestBlock, view.CourseUnlockedGroup, view.TotalTimeBlock })
+            shownLater.SetActive(false);
         view.VertWinPanelStartY = -600;
         view.Stars = new Image[3];
         for (int i = 0; i < view.Stars.Length; i++)

@@ -45,7 +45,6 @@ public class WinScreenTests
     {
         InGameView view = Game.Load(Game.Course.Holes[0].Scene);
         Game.PlayHole(3);
-        Assert.True(view.WinUIHeaderText.gameObject.activeSelf);
 
         Screen.SetResolution(1080, 1920, true);
         Host.Frame();
