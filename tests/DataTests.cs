@@ -6,7 +6,7 @@ public class DataTests
     [Fact]
     public void LookupsFindHolesCoursesAndTutorialsByName()
     {
-        GameData data = Scenes.Data;
+        GameData data = Game.Data;
         CourseData course;
         int hole, courseIndex;
         Assert.Same(Game.Course.Holes[2], data.GetHoleFromSceneName(Game.Course.Holes[2].Scene, out course, out hole, out courseIndex));
@@ -71,7 +71,7 @@ public class DataTests
     [Fact]
     public void ResetsClearStatsAndProgress()
     {
-        GameData data = Scenes.Data;
+        GameData data = Game.Data;
         data.Stats.NumShots = 5;
         PlayerPrefs.SetString("stats", "{}");
         data.ResetStats();

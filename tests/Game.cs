@@ -21,7 +21,9 @@ public static class Game
         SceneManager.LoadScene(Course.Holes[0].Scene);
     }
 
-    public static CourseData Course { get { return Scenes.Data.Courses[0]; } }
+    /// <summary>The game's data, read through Game so that the game has started first.</summary>
+    public static GameData Data { get { return Scenes.Data; } }
+    public static CourseData Course { get { return Data.Courses[0]; } }
     public static GolfBall Ball { get { return UnityEngine.Object.FindObjectOfType<GolfBall>(); } }
     public static GolfHole Cup { get { return UnityEngine.Object.FindObjectsOfType<GolfHole>().First(cup => cup.name == "Cup"); } }
 
