@@ -106,7 +106,7 @@ public class GameScene : MonoBehaviour
 
     /// <summary>
     /// A duplicate arriving with a new scene is destroyed, and the surviving instance then
-    /// refreshes hole and course state through Init.
+    /// refreshes hole and course state through Init; the duplicate's own OnEnable leaves it at that.
     /// </summary>
     void Awake()
     {
@@ -159,7 +159,8 @@ public class GameScene : MonoBehaviour
 
     void OnEnable()
     {
-        Init();
+        if (_instance == this)
+            Init();
     }
 
     public static void SetTargetFramerate()

@@ -12,6 +12,13 @@ public class SetDepthMaskRenderQueue : MonoBehaviour
 			materials[i].renderQueue = m_queues[i];
 		}
 	}
+
+	protected void OnDestroy()
+	{
+		// The copies made in Awake are this object's own, so they go with it.
+		foreach (Material material in GetComponent<Renderer>().sharedMaterials)
+			Destroy(material);
+	}
 	
 	[SerializeField]
 	protected int[] m_queues = new int[]{3000};

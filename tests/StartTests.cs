@@ -21,6 +21,7 @@ public class StartTests
         Host.Frame();
         Assert.Equal(Time.time, Shader.GetGlobalFloat("_GAME_TIME"));
 
+        int attempts = Scenes.Data.Stats.HoleAttempts;
         Game.Load(Game.Course.Holes[1].Scene);
 
         Assert.Same(first, GameScene.Instance);
@@ -29,5 +30,6 @@ public class StartTests
         Assert.Same(Game.Course.Holes[1], GameScene.CurrentHole);
         Assert.Equal(1, GameScene.HoleIndex);
         Assert.Same(Game.Course.Holes[0], GameScene.LastHole);
+        Assert.Equal(attempts + 1, Scenes.Data.Stats.HoleAttempts);
     }
 }

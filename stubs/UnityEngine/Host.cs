@@ -8,9 +8,13 @@ namespace UnityEngine
 {
     public static class Host
     {
-        /// <summary>One frame: Start of new behaviours, Update of enabled ones on active objects, then coroutines.</summary>
+        /// <summary>
+        /// One frame: Start of new behaviours, Update of enabled ones on active objects, then coroutines; objects
+        /// destroyed before it or during it go at its start and its end.
+        /// </summary>
         public static void Frame(float seconds = 1f / 60)
         {
+            EndOfFrame();
             Time.frameCount++;
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
@@ -27,6 +31,13 @@ namespace UnityEngine
             foreach (Behaviour b in live.Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy))
                 b.Call("Update");
             Coroutine.StepAll();
+            EndOfFrame();
+        }
+
+        private static void EndOfFrame()
+        {
+            foreach (GameObject go in GameObject.Doomed.ToArray()) go.DestroyTree();
+            GameObject.Doomed.Clear();
         }
 
         /// <summary>Runs frames of a twentieth of a second for the given time.</summary>
