@@ -14,7 +14,7 @@ namespace UnityEngine
         /// </summary>
         public static void Frame(float seconds = 1f / 60)
         {
-            EndOfFrame();
+            DestroyDoomed();
             Time.frameCount++;
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
@@ -31,10 +31,10 @@ namespace UnityEngine
             foreach (Behaviour b in live.Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy))
                 b.Call("Update");
             Coroutine.StepAll();
-            EndOfFrame();
+            DestroyDoomed();
         }
 
-        private static void EndOfFrame()
+        private static void DestroyDoomed()
         {
             foreach (GameObject go in GameObject.Doomed.ToArray()) go.DestroyTree();
             GameObject.Doomed.Clear();
