@@ -99,8 +99,7 @@ public class GameScene : MonoBehaviour
     {
         get
         {
-            var time = TimeHelper.GameTime;
-            return time;
+            return TimeHelper.GameTime;
         }
     }
 
