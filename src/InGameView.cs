@@ -424,7 +424,7 @@ public class InGameView : View {
 				TitleText.text = string.Format(Localization.Get("LOC_Game_HoleTitle"), Localization.Get(GameScene.CurrentCourse.Name),
 					GameScene.CurrentCourse.GetIndex(hole) + 1);
 			} else {
-				TitleText.text = Localization.Get(hole.Name);;
+				TitleText.text = Localization.Get(hole.Name);
 			}
 
 			if (HoleName != null) {
@@ -482,7 +482,7 @@ public class InGameView : View {
 			PlayerTurnText.gameObject.SetActive(false);
 		}
 		
-		if ((GameScene.Instance.InChampionshipMode || GameScene.Instance.InTimedMode)) {
+		if (GameScene.Instance.InChampionshipMode || GameScene.Instance.InTimedMode) {
 			RestartButton.gameObject.SetActive(false);
 		}
 
@@ -490,7 +490,7 @@ public class InGameView : View {
 		MulliganButton.gameObject.SetActive(false);
 
 		// enable timed mode
-		TotalTimeBlock.gameObject.SetActive(GameScene.Instance.InTimedMode);
+		TotalTimeBlock.SetActive(GameScene.Instance.InTimedMode);
 		if (GameScene.Instance.InTimedMode) {
 			UpdateTime();
 		}
@@ -498,7 +498,7 @@ public class InGameView : View {
 		OOBGroup.gameObject.SetActive(false);
 		CancelShot.SetActive(false);
 
-			GA.StartHole();
+		GA.StartHole();
 	}
 
 	void OnDisable() {
@@ -688,7 +688,7 @@ public class InGameView : View {
 			HoleName.gameObject.SetActive(false);
 		}
 		
-		NewBestBlock.gameObject.SetActive(false);
+		NewBestBlock.SetActive(false);
 		bool hasNewBest = false;
 		bool beatHoleScore = false;
 
@@ -949,7 +949,7 @@ public class InGameView : View {
 						} else {
 							if (currentHoleIdx == -1) { // havent found current yet
 								if (i < 9) {
-								currentTotalScore += player.ChampionshipScores[i];
+									currentTotalScore += player.ChampionshipScores[i];
 								}
 							}
 						}
@@ -1030,7 +1030,7 @@ public class InGameView : View {
 				
 				WinUIHeaderText.text = Localization.Get("LOC_Game_CourseCompleted");
 			} else {
-				StarsGroup.gameObject.SetActive(false);
+				StarsGroup.SetActive(false);
 				WinUIHeaderText.text = string.Format(Localization.Get("LOC_Game_HoleNumber"), 
 					GameScene.CurrentCourse.GetIndex(GameScene.CurrentHole) + 1);
 			}
@@ -1073,7 +1073,7 @@ public class InGameView : View {
 
 				WinUIHeaderText.text = Localization.Get("LOC_Game_CourseCompleted");
 			} else {
-				StarsGroup.gameObject.SetActive(false);
+				StarsGroup.SetActive(false);
 				WinUIHeaderText.text = string.Format(Localization.Get("LOC_Game_HoleNumber"), 
 					GameScene.CurrentCourse.GetIndex(GameScene.CurrentHole) + 1);
 			}
@@ -1110,7 +1110,7 @@ public class InGameView : View {
 			ScoreHeaderText.gameObject.SetActive(false);
 			WinUIHeaderText.gameObject.SetActive(false);
 			ScoreDiffText.gameObject.SetActive(false);
-			StarsGroup.gameObject.SetActive(false);
+			StarsGroup.SetActive(false);
 
 			SecretFoundUI.SetActive(true);
 			if (InputHelper.IsUsingGamepad) {
@@ -1121,7 +1121,7 @@ public class InGameView : View {
 			ScoreHeaderText.gameObject.SetActive(false);
 			WinUIHeaderText.gameObject.SetActive(false);
 			ScoreDiffText.gameObject.SetActive(false);
-			StarsGroup.gameObject.SetActive(false);
+			StarsGroup.SetActive(false);
 
 			CheatUnlockedUI.SetActive(true);
 			if (InputHelper.IsUsingGamepad) {
@@ -1144,9 +1144,9 @@ public class InGameView : View {
 
 			if (!championshipModeWasUnlocked && GameScene.CurrentCourse.CanPlayChampionship) {
 				// The unlock notice shows only if championship became unlocked by this hole.
-				ChampionshipUnlockedGroup.gameObject.SetActive(GameScene.CurrentCourse.IsChampionshipUnlocked());
+				ChampionshipUnlockedGroup.SetActive(GameScene.CurrentCourse.IsChampionshipUnlocked());
 			} else {
-				ChampionshipUnlockedGroup.gameObject.SetActive(false);
+				ChampionshipUnlockedGroup.SetActive(false);
 			}
 											
 			// find score text in game data
@@ -1197,7 +1197,7 @@ public class InGameView : View {
 
 		// Stars, new best and course unlock are only animated when the stars group stayed visible.
 		// The non-final championship and timed holes, secret and cheat paths hide it.
-		if (StarsGroup.gameObject.activeSelf) {
+		if (StarsGroup.activeSelf) {
 			for (int i = 0; i < Stars.Length; i++) {
 				// mark stars earned earlier as previously complete, the rest empty
 				Stars[i].sprite = i < currentStars ? PreviouslyCompleteStarSource : IncompleteStarSource;
@@ -1244,7 +1244,7 @@ public class InGameView : View {
 					yield return null;
 				}
 
-				NewBestBlock.gameObject.SetActive(true);
+				NewBestBlock.SetActive(true);
 				MasterAudio.PlaySoundAndForget(NewBestSound);
 			}
 			
@@ -1466,7 +1466,7 @@ public class InGameView : View {
 		_playedMulligan = false;
 		GA.RetryHole();
 		VertWinPanel.gameObject.SetActive(false);
-		WinUI.gameObject.SetActive(false);
+		WinUI.SetActive(false);
 		WinUIContent.SetActive(false);
 
 		Time.timeScale = 1;
@@ -1527,7 +1527,7 @@ public class InGameView : View {
 		// being left: open when unpausing, closed when pausing. If the menu already sits there, no
 		// slide is running yet.
 		float desiredSubOptionsY = _paused ? PauseOptionsOpenY : PauseOptionsClosedY;
-		bool hasPauseOptionsYChanged = !(desiredSubOptionsY == _currentPauseOptionsY);
+		bool hasPauseOptionsYChanged = desiredSubOptionsY != _currentPauseOptionsY;
 
 		_paused = !_paused;
 		TimeHelper.Paused = _paused;
