@@ -874,7 +874,7 @@ public class InGameView : View {
 				PassDeviceGroup.SetActive(false);
 				FinishMPGroup.SetActive(true);
 				// find the winner
-				PlayerInfo tied = null;
+				PlayerInfo winner = null;
 				// 9999 is a start value above any real total. Every player matching the lowest
 				// total is highlighted below.
 				int lowest = 9999;
@@ -883,7 +883,7 @@ public class InGameView : View {
 					Debug.Log("total score for " + i + " = " + GameScene.Players[i].TotalScore);
 					if (GameScene.Players[i].TotalScore < lowest) {
 						lowest = GameScene.Players[i].TotalScore;
-						tied = GameScene.Players[i];
+						winner = GameScene.Players[i];
 						isTie = false;
 					} else if (GameScene.Players[i].TotalScore == lowest) {
 						isTie = true;
@@ -900,7 +900,7 @@ public class InGameView : View {
 				if (isTie) {
 					WinPlayerTurnText.text = Localization.Get("LOC_MultiplayerWinTied");
 				} else {
-					WinPlayerTurnText.text = string.Format(Localization.Get("LOC_MultiplayerWinningPlayer"), tied.ActualPlayerName);
+					WinPlayerTurnText.text = string.Format(Localization.Get("LOC_MultiplayerWinningPlayer"), winner.ActualPlayerName);
 				}
 			} else {
 				PassDeviceGroup.SetActive(true);
@@ -1006,24 +1006,24 @@ public class InGameView : View {
 			}
 
 			if (isLastHole && !GameScene.InMultiplayerGame) {
-				bool championshipWasHole = false;
+				bool beatCourseBest = false;
 				bool firstRun = GameScene.CurrentCourse.BestScore == 0;
 				// A BestScore of 0 counts as no previous run, so the first completion always
 				// becomes the best.
 				if (currentTotalScore <= GameScene.CurrentCourse.BestScore) {
-					championshipWasHole = true;
+					beatCourseBest = true;
 					GameScene.CurrentCourse.BestScore = currentTotalScore;
 					PlayerData.Save();
 				} else if (firstRun) {
-					championshipWasHole = true;
+					beatCourseBest = true;
 					GameScene.CurrentCourse.BestScore = currentTotalScore;
 					PlayerData.Save();
 				}
 
-				hasNewBest = championshipWasHole;
+				hasNewBest = beatCourseBest;
 
 				GameScene.Instance.GameData.FinishChampMode();
-				GA.FinishChampionship(championshipWasHole, firstRun, coursePar,
+				GA.FinishChampionship(beatCourseBest, firstRun, coursePar,
 					GameScene.CurrentCourse.GetNumChampionshipStars() - currentStars);
 				SocialConfig.ReportScore(GameScene.CurrentCourse, currentTotalScore);
 				if (GameScene.OnCompletedCourse != null) GameScene.OnCompletedCourse();
@@ -1049,24 +1049,24 @@ public class InGameView : View {
 			CourseData course = GameScene.CurrentCourse;
 			
 			if (isLastHole && !GameScene.InMultiplayerGame) {
-				bool championshipWasHole = false;
+				bool beatCourseBest = false;
 				bool firstRun = course.BestTime == 0;
 				// The best time is stored in whole seconds. For example, 125.7 s is saved as 125.
 				int totalTimeSecs = Mathf.FloorToInt(player.TotalCourseTime);
 				if (player.TotalCourseTime <= course.BestTime) {
-					championshipWasHole = true;
+					beatCourseBest = true;
 					course.BestTime = totalTimeSecs;
 					PlayerData.Save();
 				} else if (firstRun) {
-					championshipWasHole = true;
+					beatCourseBest = true;
 					course.BestTime = totalTimeSecs;
 					PlayerData.Save();
 				}
 
-				hasNewBest = championshipWasHole;
+				hasNewBest = beatCourseBest;
 
 				GameScene.Instance.GameData.FinishTimedMode();
-				GA.FinishTimedMode(championshipWasHole, firstRun, GameScene.CurrentCourse.GetNumTimedModeStars() - currentStars);
+				GA.FinishTimedMode(beatCourseBest, firstRun, GameScene.CurrentCourse.GetNumTimedModeStars() - currentStars);
 				SocialConfig.ReportScore(GameScene.CurrentCourse, currentTotalScore);
 				SocialConfig.ReportTime(GameScene.CurrentCourse, totalTimeSecs);
 				if (GameScene.OnCompletedCourse != null) GameScene.OnCompletedCourse();
